@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine's state is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts as examples/Play does, and keeps what it prints.
+public abstract class SceneTest : IDisposable
+{
+    protected readonly List<string> lines = new List<string>();
+
+    protected SceneTest()
+    {
+        Debug.output = lines.Add;
+        Commands.Start();
+    }
+
+    protected void Do(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Commands.Run(command);
+        }
+    }
+
+    // Loads a scene and lets its Start run.
+    protected void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Do("wait 0.05");
+    }
+
+    protected static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name);
+
+    protected static GameObject[] All(string name) => Engine.objects.Where(o => o.name == name).ToArray();
+
+    protected static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
+
+    // Pixel of a world point on the 800 x 600 screen of a size-10 camera at the origin.
+    protected static string Pixel(Vector3 p) => $"{p.x * 30 + 400} {p.y * 30 + 300}";
+
+    public void Dispose()
+    {
+        Assert.DoesNotContain(lines, l => l.StartsWith("exception"));
+    }
+}
