@@ -19,6 +19,7 @@ public class IntroGameManager : MonoBehaviour
         // Get previously checked scene in Play.
         scene = PlayerPrefs.GetInt("selectedScene");
         soundManager = IntroSoundManager.instance;
+        soundManager.PlayMusic();
         SetButton();
     }
 

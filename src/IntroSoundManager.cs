@@ -34,9 +34,9 @@ public class IntroSoundManager : MonoBehaviour
 
     public void PlayEfx(int index, bool immediate=false)
     {
-        // Here immediate blocks the effect while one is playing, the opposite of
-        // GravitySoundManager.PlayEfx.
-        if (immediate && efxSource.isPlaying)
+        // Non-immediate effects are dropped while another effect is playing; immediate ones
+        // interrupt it.
+        if (!immediate && efxSource.isPlaying)
         {
             return ;
         }

@@ -54,3 +54,25 @@ public class IntroTests : SceneTest
         Assert.Equal("Magnet", SceneManager.sceneName);
     }
 }
+
+public class IntroSoundTests : SceneTest
+{
+    [Fact]
+    public void IntroPlaysItsMusicWhenItLoads()
+    {
+        Load("Intro");
+        Assert.Contains("play IntroMusic", lines);
+    }
+
+    [Fact]
+    public void AnImmediateEffectCutsInWhileAPlainOneIsDropped()
+    {
+        Load("Intro");
+        IntroSoundManager sound = IntroSoundManager.instance;
+        sound.PlayEfx(0);
+        sound.PlayEfx(1);
+        Assert.DoesNotContain("play IntroEfx1", lines);
+        sound.PlayEfx(1, true);
+        Assert.Contains("play IntroEfx1", lines);
+    }
+}
