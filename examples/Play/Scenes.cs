@@ -132,12 +132,12 @@ public static class Scenes
         game.movableObjectPrefab = Prefab("MovableObject", "Object");
         Sphere(game.movableObjectPrefab, 0.5f);
         Body(game.movableObjectPrefab);
-        game.movableObjectPrefab.AddComponent<LineRenderer>();
+        game.movableObjectPrefab.AddComponent<LineRenderer>().enabled = false;
         game.movableObjectPrefab.AddComponent<GravityObject>();
 
         game.fixedObjectPrefab = Prefab("FixedObject", "Object");
         Sphere(game.fixedObjectPrefab, 0.5f);
-        game.fixedObjectPrefab.AddComponent<LineRenderer>();
+        game.fixedObjectPrefab.AddComponent<LineRenderer>().enabled = false;
         game.fixedObjectPrefab.AddComponent<GravityObject>().isFixed = true;
 
         game.enemyPrefab = Prefab("Enemy", "Enemy");
