@@ -110,7 +110,12 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random random = new System.Random();
+        static System.Random random = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            random = new System.Random(seed);
+        }
 
         // Both ends can come out.
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);

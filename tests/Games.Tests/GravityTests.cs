@@ -122,7 +122,7 @@ public class GravityTests : SceneTest
         Load("Gravity");
         GameObject[] old = Start(new Vector3(-11, 0), new Vector3(-11, -2), new Vector3(-11, -4), new Vector3(-11, -6), new Vector3(-11, 2),
             new Vector3(-11, 4), new Vector3(-11, 6), new Vector3(-9, 6), new Vector3(2, 0));
-        Do("scroll 1", "wait 2.5", "click Restart");
+        Do("scroll 1", "wait 3", "click Restart");
         Assert.All(old, o => Assert.True(o == null));
         Assert.Equal(8, Tagged("Object").Length);
         Assert.Single(Tagged("Enemy"));

@@ -16,6 +16,8 @@ public abstract class SceneTest : IDisposable
     protected SceneTest()
     {
         Debug.output = lines.Add;
+        // Each test sees the same spawns, whatever ran before it.
+        UnityEngine.Random.InitState(1);
         Commands.Start();
     }
 
