@@ -97,9 +97,10 @@ public class TurbineGameManager : MonoBehaviour
 
     public void GameReady()
     {
+        // The bar starts full; Update writes hp / 100 every frame, so hp is full too.
+        hp = maxHp;
         if (hpBar)
         {
-            // The bar starts full; Update then writes hp / 100.
             hpBar.value = 1;
         }
 
@@ -154,7 +155,7 @@ public class TurbineGameManager : MonoBehaviour
     public void Restart()
     {
         cutSceneManager.DisableEndCutScene();
-        // hp, state and targets are reset by the next GameStart, not here.
+        // GameReady refills hp; state and targets are reset by the next GameStart.
         GameReady();
     }
     public void Exit()

@@ -77,7 +77,7 @@ public class GravityTests : SceneTest
         Assert.Equal(new[] { false, true, true, true }, new[] { o[1], o[2], o[3], o[6] }.Select(Line));
         Assert.True(o[2].transform.position.magnitude < 5.9f);
         Assert.True(player.transform.position.magnitude > 0.1f);
-        Assert.Equal(new Vector3(6 * Mathf.Cos(6 * 0.785f), 6 * Mathf.Sin(6 * 0.785f)).ToString(), o[6].transform.position.ToString());
+        Near(new Vector3(6 * Mathf.Cos(6 * 0.785f), 6 * Mathf.Sin(6 * 0.785f)), o[6].transform.position);
 
         Click(player);
         Assert.DoesNotContain(o.Take(8), Line);
@@ -98,7 +98,7 @@ public class GravityTests : SceneTest
         Assert.True(o[0] == null);
         Vector3 stunned = enemy.transform.position;
         Do("wait 1.5");
-        Assert.Equal(stunned.ToString(), enemy.transform.position.ToString());
+        Near(stunned, enemy.transform.position);
     }
 
     [Fact]
@@ -155,6 +155,6 @@ public class GravityTests : SceneTest
         Assert.Equal(1, Camera.main.orthographicSize);
 
         Do("mouse 400 300", "down Mouse1", "wait 0.1", "mouse 500 280", "wait 0.1", "up Mouse1", "mouse 400 300", "wait 0.1");
-        Assert.Equal(new Vector3(-5, 1, -10).ToString(), Camera.main.transform.position.ToString());
+        Near(new Vector3(-5, 1, -10), Camera.main.transform.position);
     }
 }

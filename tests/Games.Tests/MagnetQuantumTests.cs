@@ -42,9 +42,9 @@ public class MagnetTests : SceneTest
         Assert.Equal(new[] { "play MagnetEfx1", "play MagnetEfx0" }, lines.Where(l => l.StartsWith("play MagnetEfx")));
 
         Do("down RightArrow", "wait 1", "up RightArrow", "down LeftShift", "down UpArrow", "wait 1", "up UpArrow", "up LeftShift");
-        Assert.Equal(new Vector3(9, 3).ToString(), Player.transform.position.ToString());
+        Near(new Vector3(9, 3), Player.transform.position);
         Do("down LeftArrow", "down DownArrow", "wait 3", "up LeftArrow", "up DownArrow");
-        Assert.Equal(new Vector3(-12, -9).ToString(), Player.transform.position.ToString());
+        Near(new Vector3(-12, -9), Player.transform.position);
 
         Do("press Space");
         Assert.Equal("South", Material(Player));
@@ -184,11 +184,11 @@ public class QuantumTests : SceneTest
     {
         Start();
         Do("mouse 460 330", "wait 0.05");
-        Assert.Equal(Vector3.zero.ToString(), Player.transform.position.ToString());
+        Near(Vector3.zero, Player.transform.position);
         Do("wait 0.06");
-        Assert.Equal(new Vector3(2, 1, -0.5f).ToString(), Player.transform.position.ToString());
+        Near(new Vector3(2, 1, -0.5f), Player.transform.position);
         Do("mouse 400 300", "wait 0.05");
-        Assert.Equal(new Vector3(2, 1, -0.5f).ToString(), Player.transform.position.ToString());
+        Near(new Vector3(2, 1, -0.5f), Player.transform.position);
     }
 
     [Fact]

@@ -19,6 +19,7 @@ public abstract class SceneTest : IDisposable
         // Each test sees the same spawns, whatever ran before it.
         UnityEngine.Random.InitState(1);
         Commands.Start();
+        Do("mouse 400 300");
     }
 
     protected void Do(params string[] commands)
@@ -41,6 +42,8 @@ public abstract class SceneTest : IDisposable
     protected static GameObject[] All(string name) => Engine.objects.Where(o => o.name == name).ToArray();
 
     protected static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
+
+    protected static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, actual.ToString());
 
     // Pixel of a world point on the 800 x 600 screen of a size-10 camera at the origin.
     protected static string Pixel(Vector3 p) => $"{p.x * 30 + 400} {p.y * 30 + 300}";
