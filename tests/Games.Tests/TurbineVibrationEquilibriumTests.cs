@@ -86,11 +86,11 @@ public class TurbineTests : SceneTest
         Start();
         Ball.SetActive(false);
         var field = typeof(TurbineGameManager).GetField("maxRotation", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        // Read halfway between the steps, at 10, 30, 50, 70 and 90 s.
         var seen = Enumerable.Range(0, 5).Select(i =>
         {
-            int value = (int)field.GetValue(Game);
-            Do("wait 20");
-            return value;
+            Do(i == 0 ? "wait 10" : "wait 20");
+            return (int)field.GetValue(Game);
         });
         Assert.Equal(new[] { 3, 5, 7, 8, 8 }, seen);
     }
