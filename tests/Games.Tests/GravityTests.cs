@@ -108,12 +108,7 @@ public class GravityTests : SceneTest
         Start(new Vector3(-11, 0), new Vector3(-11, -2), new Vector3(-11, -4), new Vector3(-11, -6), new Vector3(-11, 2),
             new Vector3(-11, 4), new Vector3(-11, 6), new Vector3(-9, 6), new Vector3(2, 0));
         Do("wait 1");
-        Assert.Contains("play GravityEfx2", lines);
-        string end = Time;
-        Assert.False(Find("EndPanel").activeSelf);
-        Do("wait 2");
-        Assert.Equal(end, Time);
-        Assert.True(Find("EndPanel").activeSelf);
+        RunEnded("GravityEfx2");
     }
 
     [Fact]

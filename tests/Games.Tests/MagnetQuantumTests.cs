@@ -93,12 +93,7 @@ public class MagnetTests : SceneTest
 
         Enemy(1, false).GetComponent<Rigidbody>().velocity = new Vector3(-5, 0);
         Do("wait 0.5");
-        Assert.Contains("play MagnetEfx2", lines);
-        string end = Time;
-        Assert.False(Find("EndPanel").activeSelf);
-        Do("wait 2");
-        Assert.Equal(end, Time);
-        Assert.True(Find("EndPanel").activeSelf);
+        RunEnded("MagnetEfx2");
     }
 }
 
@@ -221,8 +216,7 @@ public class QuantumTests : SceneTest
         Assert.True(QuantumGameManager.instance.IsRunning());
 
         Wall(4, 0);
-        Do("wait 2");
-        Assert.Contains("play QuantumEfx2", lines);
-        Assert.False(QuantumGameManager.instance.IsRunning());
+        Do("wait 1.5");
+        RunEnded("QuantumEfx2");
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's state is static, so the tests run one at a time.
@@ -42,6 +43,17 @@ public abstract class SceneTest : IDisposable
     protected static GameObject[] All(string name) => Engine.objects.Where(o => o.name == name).ToArray();
 
     protected static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
+
+    // The run has just ended: its effect played, Time stops and the EndPanel shows 2 s later.
+    protected void RunEnded(string effect)
+    {
+        Assert.Contains("play " + effect, lines);
+        string end = Get<Text>("Time").text;
+        Assert.False(Find("EndPanel").activeSelf);
+        Do("wait 2");
+        Assert.Equal(end, Get<Text>("Time").text);
+        Assert.True(Find("EndPanel").activeSelf);
+    }
 
     protected static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, actual.ToString());
 

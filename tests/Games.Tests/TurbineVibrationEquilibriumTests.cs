@@ -49,12 +49,8 @@ public class TurbineTests : SceneTest
         Assert.Contains("play TurbineEfx1", lines);
         Near(new Vector3(4, 0), Ball.GetComponent<Rigidbody>().velocity);
         Do("wait 2");
-        Assert.Contains("play TurbineEfx2", lines);
         Assert.Equal(0, Hp);
-        string end = Text("Time");
-        Do("wait 2");
-        Assert.Equal(end, Text("Time"));
-        Assert.True(Find("EndPanel").activeSelf);
+        RunEnded("TurbineEfx2");
     }
 
     [Fact]
