@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -41,7 +42,7 @@ namespace UnityEngine
                 Component clone = (Component)Activator.CreateInstance(c.GetType());
                 for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
                 {
-                    foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         f.SetValue(clone, f.GetValue(c));
                     }
