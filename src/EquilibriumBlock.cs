@@ -22,15 +22,16 @@ public class EquilibriumBlock : MonoBehaviour
         print(contactPoint);
         print(transform.position);
 
-        // Only contacts exactly half a unit left or right of the block centre flip horizontal
-        // velocity.
-        if (contactPoint.x == transform.position.x - 0.5f || contactPoint.x == transform.position.x + 0.5f)
+        // Contacts half a unit left or right of the block centre, give or take a rounding, flip
+        // horizontal velocity.
+        if (Mathf.Abs(Mathf.Abs(contactPoint.x - transform.position.x) - 0.5f) < 0.01f)
         {
             gm.GetPlayer().Reverse(0);
         }
 
-        // Contacts exactly on the top or bottom face give the player a fixed bounce speed.
-        if (contactPoint.y == transform.position.y - 0.5f || contactPoint.y == transform.position.y + 0.5f)
+        // Contacts on the top or bottom face, give or take a rounding, give the player a fixed
+        // bounce speed.
+        if (Mathf.Abs(Mathf.Abs(contactPoint.y - transform.position.y) - 0.5f) < 0.01f)
         {
             gm.GetPlayer().Reverse(1);
         }

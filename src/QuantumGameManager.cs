@@ -84,12 +84,12 @@ public class QuantumGameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Walls spawn exactly on this radius, so &lt;= keeps a fresh wall while one past it is
-    /// removed.
+    /// Walls spawn on this radius; the small margin keeps a fresh wall whose rounded position
+    /// lands just past it, while one gone past it is removed.
     /// </summary>
     public bool IsInBoundary(Vector2 position)
     {
-        return position.magnitude <= spawnRadius;
+        return position.magnitude <= spawnRadius + 0.001f;
     }
 
     public void GameReady()

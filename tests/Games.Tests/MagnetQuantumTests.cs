@@ -203,6 +203,19 @@ public class QuantumTests : SceneTest
     }
 
     [Fact]
+    public void WallsOnAnyRingLiveThroughTheirFirstStep()
+    {
+        Start();
+        // Whole-degree points of a ring of 6 can round to just past it.
+        QuantumGameManager.instance.spawnRadius = 6;
+        Do("wait 20");
+        for (int n = All("Wall(Clone)").Length; n > 0; n--)
+        {
+            Assert.True(Wall());
+        }
+    }
+
+    [Fact]
     public void PassingWallsPlayTheEffectsByTurnsAndATouchEndsTheRun()
     {
         Start();

@@ -153,4 +153,22 @@ public class EquilibriumTests : SceneTest
         Assert.Equal("0.000", Get<Text>("MaximumHeight").text);
         Assert.Equal(3, All("Block").Length);
     }
+
+    [Fact]
+    public void ABlockTurnedAQuarterBouncesThePlayerAlike()
+    {
+        Load("Equilibrium");
+        GameObject player = Find("Player(Clone)");
+        Rigidbody rb = player.GetComponent<Rigidbody>();
+        // Its top face stays at y 0.5, but the contact point comes out a rounding off it.
+        All("Block").First(b => b.transform.position.x == 3).transform.rotation = Quaternion.Euler(0, 0, 90);
+        player.transform.position = new Vector3(3, 2);
+        rb.velocity = Vector3.zero;
+        while (!lines.Contains("(3.00, 0.50, 0.00)"))
+        {
+            Do("wait 0.0167");
+        }
+        Do("wait 0.02");
+        Assert.InRange(rb.velocity.y, 7.5f, 8);
+    }
 }
