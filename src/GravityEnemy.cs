@@ -31,6 +31,8 @@ public class GravityEnemy : MonoBehaviour
 
     public void Stun()
     {
+        // A stun still running is ended, so the new one lasts its full time.
+        StopAllCoroutines();
         StartCoroutine(StunForSeconds(stunTimeInSec));
     }
 
@@ -53,8 +55,6 @@ public class GravityEnemy : MonoBehaviour
         ParticleSystem.EmissionModule em = ps.emission; 
         em.enabled = true;
 
-        // A second Stun during this wait starts another coroutine, and whichever ends first clears
-        // isStunned.
         yield return new WaitForSeconds(seconds);
         lineRenderer.enabled = true;
         isStunned = false;

@@ -10,6 +10,7 @@ public class MagnetPlayer : MonoBehaviour
     [HideInInspector] public int pole = 0;
     public float slowSpeed;
     public float fastSpeed;
+    private float initTime;
 
     void Start()
     {
@@ -39,7 +40,8 @@ public class MagnetPlayer : MonoBehaviour
                                 Mathf.Clamp(posY, gm.boundary.yMin, gm.boundary.yMax) );
         transform.position = pos;
 
-        if(Input.GetKeyDown(KeyCode.Space))
+        // The Space that started the run in this frame is not a flip.
+        if(Input.GetKeyDown(KeyCode.Space) && Time.time > initTime)
         {
             // The pole toggles between 0 (north) and 1 (south), and the effect index matches the
             // pole.
@@ -67,6 +69,7 @@ public class MagnetPlayer : MonoBehaviour
     public void Init()
     {
         pole = 0;
+        initTime = Time.time;
         mesh.material = gm.north;
         GetComponent<ParticleSystem>().Play();
     }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Experimental.Networking;
@@ -46,7 +47,7 @@ public class ServerManager : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         form.AddField("name", name);
-        form.AddField("score", score.ToString());
+        form.AddField("score", score.ToString(CultureInfo.InvariantCulture));
         form.AddField("theme", theme);
 
         // Posts to url + "/new"; the request is disposed when the block ends.
@@ -54,8 +55,9 @@ public class ServerManager : MonoBehaviour
         {
             yield return www.Send();
 
-            // On failure, submit is re-enabled so the player can retry; success leaves it off.
-            if (www.isError)
+            // On failure, or an error status from the server, submit is re-enabled so the player
+            // can retry; success leaves it off.
+            if (www.isError || www.responseCode >= 400)
             {
                 Debug.Log(www.error);
 

@@ -97,7 +97,7 @@ public class TurbineGameManager : MonoBehaviour
 
     public void GameReady()
     {
-        // The bar starts full; Update writes hp / 100 every frame, so hp is full too.
+        // The bar starts full; Update writes hp / maxHp every frame, so hp is full too.
         hp = maxHp;
         if (hpBar)
         {
@@ -229,7 +229,7 @@ public class TurbineGameManager : MonoBehaviour
         // Updated before the state check so the final hp still shows after game over.
         if (hpBar)
         {
-            hpBar.value = hp / 100f;
+            hpBar.value = (float)hp / maxHp;
         }
 
         if (state == 0)

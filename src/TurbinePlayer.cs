@@ -101,5 +101,6 @@ public class TurbinePlayer : MonoBehaviour
         gm.CheckRotation(rotations);
 
         accumulatedAngle = 0;
+        lastSoundPlayedAngle = 0;
     }
 }

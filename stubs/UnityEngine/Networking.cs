@@ -24,6 +24,7 @@ namespace UnityEngine.Experimental.Networking
         // As in Unity 5, only a request that got no answer is an error.
         public bool isError { get; private set; }
         public string error { get; private set; }
+        public long responseCode { get; private set; }
 
         public static UnityWebRequest Post(string uri, WWWForm postData) => new UnityWebRequest { url = uri, form = postData };
 
@@ -32,7 +33,10 @@ namespace UnityEngine.Experimental.Networking
         {
             try
             {
-                client.PostAsync(url, new FormUrlEncodedContent(form.fields)).Result.Dispose();
+                using (HttpResponseMessage response = client.PostAsync(url, new FormUrlEncodedContent(form.fields)).Result)
+                {
+                    responseCode = (long)response.StatusCode;
+                }
             }
             catch (Exception e)
             {

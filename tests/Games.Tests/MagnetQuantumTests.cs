@@ -35,11 +35,11 @@ public class MagnetTests : SceneTest
         Assert.Equal("North", Material(Player));
         Assert.True(Find("StartPanel").activeSelf);
         MagnetGameManager.instance.enemyPrefab.SetActive(false);
-        // The Space that starts the run reaches the player in the same frame and flips it too.
-        Do("press Space", "press Space", "wait 0.5");
-        Assert.Equal("0.517", Time);
+        // The Space that starts the run leaves the pole North.
+        Do("press Space", "wait 0.5");
+        Assert.Equal("0.500", Time);
         Assert.Equal("North", Material(Player));
-        Assert.Equal(new[] { "play MagnetEfx1", "play MagnetEfx0" }, lines.Where(l => l.StartsWith("play MagnetEfx")));
+        Assert.DoesNotContain(lines, l => l.StartsWith("play MagnetEfx"));
 
         Do("down RightArrow", "wait 1", "up RightArrow", "down LeftShift", "down UpArrow", "wait 1", "up UpArrow", "up LeftShift");
         Near(new Vector3(9, 3), Player.transform.position);
