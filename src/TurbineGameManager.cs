@@ -195,8 +195,8 @@ public class TurbineGameManager : MonoBehaviour
         }
         else
         {
-            // Gain applies only below 100 and can overshoot: 95 + 10 gives 105.
-            if (hp < 100)
+            // Gain applies only below maxHp and can overshoot: 95 + 10 gives 105 of 100.
+            if (hp < maxHp)
             {
                 hp += hpGainOnCorrectRoation;
             }
