@@ -49,6 +49,7 @@ public class MagnetTests : SceneTest
         Do("press Space");
         Assert.Equal("South", Material(Player));
         Assert.Equal(1, Player.GetComponent<MagnetPlayer>().pole);
+        Assert.Equal(new[] { "play MagnetEfx1" }, lines.Where(l => l.StartsWith("play MagnetEfx")));
     }
 
     [Fact]
