@@ -88,8 +88,8 @@ public class GravityEnemy : MonoBehaviour
 
         foreach (GameObject obj in objects)
         {
-            GravityObject tmp = obj.GetComponent<GravityObject>();
-            if (tmp.isFixed) continue;
+            GravityObject gravityObject = obj.GetComponent<GravityObject>();
+            if (gravityObject.isFixed) continue;
             if (GetDistance(obj) < GetDistance(closest))
             {
                 closest = obj;

@@ -74,11 +74,11 @@ public class GravityObject : MonoBehaviour
                 player.Unlink(gameObject);
             }
             
-            GravityEnemy tmp = col.gameObject.GetComponent<GravityEnemy>();
+            GravityEnemy enemy = col.gameObject.GetComponent<GravityEnemy>();
             // Stun if movable
-            if(tmp.speed > 0f)
+            if(enemy.speed > 0f)
             {
-                tmp.Stun();
+                enemy.Stun();
             }
 
             Destroy(gameObject);

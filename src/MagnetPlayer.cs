@@ -22,10 +22,10 @@ public class MagnetPlayer : MonoBehaviour
     {
         if (!gm.IsRunning()) return;
 
-        float tmp = fastSpeed;
+        float speed = fastSpeed;
         if (Input.GetKey(KeyCode.LeftShift))
         {
-            tmp = slowSpeed;
+            speed = slowSpeed;
         }
 
         float x  = Input.GetAxisRaw("Horizontal");
@@ -33,8 +33,8 @@ public class MagnetPlayer : MonoBehaviour
 
         // The step is per frame, not scaled by time, so movement speed depends on frame rate;
         // Shift picks slowSpeed.
-        float posX = transform.position.x + tmp*x;
-        float posY = transform.position.y + tmp*y;
+        float posX = transform.position.x + speed*x;
+        float posY = transform.position.y + speed*y;
 
         var pos = new Vector3(Mathf.Clamp(posX, gm.boundary.xMin, gm.boundary.xMax),
                                 Mathf.Clamp(posY, gm.boundary.yMin, gm.boundary.yMax) );
