@@ -26,10 +26,10 @@ public class EquilibriumPlayer : MonoBehaviour
 
         float h = Input.GetAxis("Horizontal");
 
-        float z = speed * h * Time.deltaTime;
+        float x = speed * h * Time.deltaTime;
         // Input sets horizontal speed while vertical speed is kept, so gravity and bounces carry
         // on. With speed 1, full input and a 0.02 s step: 2000 × 0.02 = 40 units/s.
-        rb.velocity = new Vector3(2000 * z, rb.velocity.y);
+        rb.velocity = new Vector3(2000 * x, rb.velocity.y);
     }
 
     public void Init()

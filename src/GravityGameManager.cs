@@ -82,10 +82,10 @@ public class GravityGameManager : MonoBehaviour
         // every axis.
         float x = Random.Range(boundary.xMin, boundary.xMax);
         float y = Random.Range(boundary.yMin, boundary.yMax);
-        float az = Random.Range(0.0f, 360.0f);
         float ax = Random.Range(0.0f, 360.0f);
         float ay = Random.Range(0.0f, 360.0f);
-        Instantiate(obj, new Vector3(x, y), Quaternion.Euler(az, ax, ay));
+        float az = Random.Range(0.0f, 360.0f);
+        Instantiate(obj, new Vector3(x, y), Quaternion.Euler(ax, ay, az));
     }
 
     public void SpawnEnemy()

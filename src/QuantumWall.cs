@@ -55,11 +55,11 @@ public class QuantumWall : MonoBehaviour {
         // Integer Range gives whole degrees from 0 to 359.
         theta = Random.Range(0, 360);
 
-        float cos = radius * Mathf.Cos(Mathf.Deg2Rad * theta);
-        float sin = radius * Mathf.Sin(Mathf.Deg2Rad * theta);
+        float x = radius * Mathf.Cos(Mathf.Deg2Rad * theta);
+        float y = radius * Mathf.Sin(Mathf.Deg2Rad * theta);
 
 
-        transform.position = new Vector2(cos, sin);
+        transform.position = new Vector2(x, y);
         transform.Rotate(0, 0, theta);
 
         // Constant speed aimed at the origin.
