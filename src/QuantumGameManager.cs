@@ -164,7 +164,7 @@ public class QuantumGameManager : MonoBehaviour
         while (IsRunning())
         {
             // Spawned off to the side; QuantumWall.Init moves it onto the ring in its own Start.
-            GameObject w = Instantiate(wallPrefab, new Vector2(50, 50), Quaternion.identity);
+            Instantiate(wallPrefab, new Vector2(50, 50), Quaternion.identity);
 
             yield return new WaitForSeconds(spawnPeriodSeconds);
         }
